@@ -16,6 +16,9 @@ public class AdvertisementManager : MonoBehaviour
 	[NonSerialized] public bool inView; 
     public static AdvertisementManager instance;
 
+    // The promo server's address.
+    public string promoServer = "http://promo.gamestudio.example";
+
     private string url;
     private Texture2D adImage;
 
@@ -34,7 +37,7 @@ public class AdvertisementManager : MonoBehaviour
 
         platform = "android";
 
-        WWW www = new WWW(Uri.EscapeUriString("http://promo.gamestudio.example/?game=38&platform=" + platform));
+        WWW www = new WWW(Uri.EscapeUriString(promoServer + "/?game=38&platform=" + platform));
 
         yield return www;
 
@@ -65,7 +68,7 @@ public class AdvertisementManager : MonoBehaviour
 
             if (!string.IsNullOrEmpty(adData.banner))
             {
-                WWW picture = new WWW(Uri.EscapeUriString("http://promo.gamestudio.example/upload/reklamlar/" + adData.banner));
+                WWW picture = new WWW(Uri.EscapeUriString(promoServer + "/upload/reklamlar/" + adData.banner));
 
                 yield return picture;
 
@@ -95,13 +98,14 @@ public class AdvertisementManager : MonoBehaviour
             else
             {
                 isShown = true;
+                yield break;
             }
             // END REGION REKLAM LINK
 
             //REGION İKON 
             if (!string.IsNullOrEmpty(adData.icon))
             {
-                WWW picture = new WWW(Uri.EscapeUriString("http://promo.gamestudio.example/upload/reklamlar/" + adData.icon));
+                WWW picture = new WWW(Uri.EscapeUriString(promoServer + "/upload/reklamlar/" + adData.icon));
 
                 yield return picture;
 
