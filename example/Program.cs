@@ -57,6 +57,8 @@ var boosts = Add<BoostControl>();
 var game = Add<GameManager>();
 game.classicModeBoostTimer = Make("BoostTimer", true);
 
+PlayerLoop.Run(0);
+
 string line;
 while ((line = Console.ReadLine()) != null)
 {

@@ -16,7 +16,6 @@ public class AdvertisementManager : MonoBehaviour
 	[NonSerialized] public bool inView; 
     public static AdvertisementManager instance;
 
-    // The promo server's address.
     public string promoServer = "http://promo.gamestudio.example";
 
     private string url;

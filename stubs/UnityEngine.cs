@@ -15,23 +15,15 @@ namespace UnityEngine
     {
         const float frame = 1f / 32;
         internal static float time;
-        static readonly List<MonoBehaviour> starting = new List<MonoBehaviour>();
+        internal static readonly List<MonoBehaviour> starting = new List<MonoBehaviour>();
         static readonly List<IEnumerator> coroutines = new List<IEnumerator>();
         internal static readonly List<(MonoBehaviour target, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
 
-        internal static void Added(Component component)
-        {
-            if (component is MonoBehaviour behaviour)
-            {
-                Call(behaviour, "Awake");
-                starting.Add(behaviour);
-            }
-        }
-
-        // Runs frames for the given seconds of game time.
+        // Runs frames for the given seconds of game time, at least one.
         public static void Run(float seconds)
         {
-            for (float end = time + seconds; time < end;)
+            float end = time + seconds;
+            do
             {
                 foreach (MonoBehaviour behaviour in starting.ToArray())
                 {
@@ -57,13 +49,11 @@ namespace UnityEngine
                     }
                 }
             }
+            while (time < end);
         }
 
-        static object Call(object target, string method)
-        {
-            MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return info == null ? null : info.Invoke(target, null);
-        }
+        internal static object Call(object target, string method) =>
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, null);
     }
 
     public class GameObject
@@ -86,7 +76,11 @@ namespace UnityEngine
             T component = new T();
             component.gameObject = this;
             components.Add(component);
-            PlayerLoop.Added(component);
+            if (component is MonoBehaviour behaviour)
+            {
+                PlayerLoop.Call(behaviour, "Awake");
+                PlayerLoop.starting.Add(behaviour);
+            }
             return component;
         }
 
@@ -135,7 +129,7 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient();
         static readonly byte[] png = { 137, 80, 78, 71, 13, 10, 26, 10 };
-        byte[] bytes = new byte[0];
+        byte[] bytes = { };
 
         public string text { get; private set; }
         public string error { get; private set; }
