@@ -69,7 +69,7 @@ while ((line = Console.ReadLine()) != null)
     }
     else if (words[0] == "click")
     {
-        objects.Find(o => o.name == words[1]).GetComponent<Button>().onClick.Invoke();
+        objects.Find(o => o.name == words[1] && Active(o))?.GetComponent<Button>().onClick.Invoke();
     }
     else
     {
