@@ -153,6 +153,7 @@ public class AdvertisementManager : MonoBehaviour
         image.sprite = sprite;
         inView = true;
 
+        image.GetComponent<Button>().onClick.RemoveAllListeners();
         image.GetComponent<Button>().onClick.AddListener(() =>
         {
             inView = false;
