@@ -32,9 +32,7 @@ public class AdvertisementManager : MonoBehaviour
 
     IEnumerator Start()
     {
-        string platform = string.Empty;
-
-        platform = "android";
+        string platform = "android";
 
         WWW www = new WWW(Uri.EscapeUriString(promoServer + "/?game=38&platform=" + platform));
 
